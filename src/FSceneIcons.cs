@@ -1,0 +1,22 @@
+using System;
+using UnityEngine;
+
+public  static class FSceneIcons
+{
+    public static void SetGizmoIconEnabled(MonoBehaviour beh, bool on)
+    {
+        // A null behaviour is ignored; otherwise the setting applies to its whole type.
+        if (beh == null) {
+            return;
+        }
+        SetGizmoIconEnabled(beh.GetType(), on);
+    }
+
+    public static void SetGizmoIconEnabled(Type type, bool on)
+    {
+        
+    }
+
+   
+
+}
