@@ -36,7 +36,7 @@ public class DetectCollision : MonoBehaviour
         if (player.isDashing && collision.collider.CompareTag("bubble"))
         {
             StartCoroutine(player.SoundAndEffects(player.ACbubble, player.PSbubble));
-            if (!player.IsInvulnerable)
+            if (!collidedPlayer.IsInvulnerable)
             {
                 collidedPlayer.MakeRagdoll();
                 ApplyForceToOtherPlayer(collidedPlayer);
@@ -46,7 +46,7 @@ public class DetectCollision : MonoBehaviour
         }
         else if(collidedPlayer.isDashing && collision.collider.CompareTag("bubble"))
         {
-            if (!collidedPlayer.IsInvulnerable)
+            if (!player.IsInvulnerable)
             {
                 player.MakeRagdoll();
                 Debug.Log($"{collidedPlayer.name} caused {player.name} to ragdoll with a dash!");
