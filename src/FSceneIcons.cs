@@ -14,7 +14,9 @@ public  static class FSceneIcons
 
     public static void SetGizmoIconEnabled(Type type, bool on)
     {
-        
+#if UNITY_EDITOR
+        UnityEditor.GizmoUtility.SetIconEnabled(type, on);
+#endif
     }
 
    
