@@ -17,7 +17,6 @@ namespace UnityEngine
         public static Vector2 zero => default;
         public float magnitude => MathF.Sqrt(x * x + y * y);
         public Vector2 normalized => magnitude > 1e-5f ? new Vector2(x / magnitude, y / magnitude) : zero;
-        public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
     public struct Vector3
@@ -297,7 +296,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Transform parent { get; private set; }
         public Transform root => parent == null ? this : parent.root;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         // Keeps the local position, rotation and scale.
@@ -395,7 +393,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) ? (float)v : 0f;
     }
 
     public class ParticleSystem : Component
