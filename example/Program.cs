@@ -84,7 +84,7 @@ public static class Program
 
         Player shark = Find<Player>("Shark"), axol = Find<Player>("Axol");
         network.ServerManager.Spawn(shark.gameObject, network.ClientManager.Connection);
-        network.ServerManager.Spawn(axol.gameObject, new NetworkConnection(1));
+        network.ServerManager.Spawn(axol.gameObject, new NetworkConnection());
         Console.WriteLine($"Spawned: Shark owned here {shark.IsOwner}, Axol (another client's) enabled here {axol.enabled}");
         Rigidbody rb = shark.GetComponent<Rigidbody>(), axolRb = axol.GetComponent<Rigidbody>();
         var joint = shark.GetComponent<ConfigurableJoint>();

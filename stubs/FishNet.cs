@@ -7,11 +7,7 @@ using UnityEngine;
 
 namespace FishNet.Connection
 {
-    public class NetworkConnection
-    {
-        public int ClientId { get; }
-        public NetworkConnection(int clientId) => ClientId = clientId;
-    }
+    public class NetworkConnection { }
 }
 
 namespace FishNet.Managing
@@ -53,7 +49,7 @@ namespace FishNet.Managing.Client
 
         public bool StartConnection()
         {
-            Connection = new NetworkConnection(0);
+            Connection = new NetworkConnection();
             return Started = true;
         }
     }

@@ -42,12 +42,9 @@ namespace UnityEngine.InputSystem
         }
 
         internal bool IsBoundTo(string path) => bindings.ContainsValue(path);
-        internal void Perform() => performed?.Invoke(new CallbackContext { action = this });
+        internal void Perform() => performed?.Invoke(new CallbackContext());
 
-        public struct CallbackContext
-        {
-            public InputAction action { get; internal set; }
-        }
+        public struct CallbackContext { }
 
         public struct CompositeSyntax
         {

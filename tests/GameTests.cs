@@ -34,7 +34,7 @@ public class GameTests
         var network = Find<NetworkManager>();
         Player shark = Find<Player>("Shark"), axol = Find<Player>("Axol");
         network.ServerManager.Spawn(shark.gameObject, network.ClientManager.Connection);
-        network.ServerManager.Spawn(axol.gameObject, axolOwnedHere ? network.ClientManager.Connection : new NetworkConnection(1));
+        network.ServerManager.Spawn(axol.gameObject, axolOwnedHere ? network.ClientManager.Connection : new NetworkConnection());
         Engine.Run(0.1f);
         return (shark, axol);
     }
