@@ -20,6 +20,12 @@ public class DetectCollision : MonoBehaviour
         rb = GetComponent<Rigidbody>();
     }
 
+    void OnDestroy()
+    {
+        // A player leaves the podium list with its scene, so the next match starts from none.
+        eliminatedPlayers.Remove(player);
+    }
+
    
 
     void OnCollisionEnter(Collision collision)

@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Cinemachine;
 using FishNet.Connection;
 using FishNet.Managing;
@@ -22,8 +20,6 @@ public class GameTests
     public GameTests()
     {
         Scenes.Register();
-        // The podium list outlives a match; each test plays a new one.
-        ((List<Player>)typeof(DetectCollision).GetField("eliminatedPlayers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
     }
 
     // The online arena as host, both players spawned, the Axol owned here unless it belongs to another client.
@@ -150,15 +146,18 @@ public class GameTests
     }
 
     [Fact]
-    public void TheLastEliminationEndsTheGameWithOnlyTheWinnersPortrait()
+    public void TheLastEliminationEndsTheGameWithOnlyTheWinnersPortraitInEachMatch()
     {
-        var (shark, _) = Arena();
-        for (int i = 0; i < 4; i++) { Water(shark); Engine.Run(1.1f); }
-        Assert.Equal(-1, shark.Lives);
-        Assert.False(shark.gameObject.activeSelf);
-        var winner = GameObject.Find("Canvas/Winner").transform;
-        Assert.Equal(1f, winner.localScale.x);
-        Assert.Equal(new[] { "Title", "Axol" }, Enumerable.Range(0, 5).Select(winner.GetChild).Where(t => t.gameObject.activeSelf).Select(t => t.name));
+        for (int match = 0; match < 2; match++)
+        {
+            var (shark, _) = Arena();
+            for (int i = 0; i < 4; i++) { Water(shark); Engine.Run(1.1f); }
+            Assert.Equal(-1, shark.Lives);
+            Assert.False(shark.gameObject.activeSelf);
+            var winner = GameObject.Find("Canvas/Winner").transform;
+            Assert.Equal(1f, winner.localScale.x);
+            Assert.Equal(new[] { "Title", "Axol" }, Enumerable.Range(0, 5).Select(winner.GetChild).Where(t => t.gameObject.activeSelf).Select(t => t.name));
+        }
     }
 
     [Fact]
