@@ -192,6 +192,8 @@ public class Player : NetworkBehaviour
             transform.rotation = spawnPoint.rotation;
             Debug.Log($"{name} is respawning at {spawnPoint.position}...");
             reviveGoal = 8;
+            reviveTaps = 0;
+            isRevivedButtonPress = false;
             MakeActiveRagdoll();
             PSwater.Stop();
             PSbubble.Stop();

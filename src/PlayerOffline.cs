@@ -195,6 +195,8 @@ public class PlayerOffline : MonoBehaviour
             transform.rotation = spawnPoint.rotation;
             Debug.Log($"{name} is respawning at {spawnPoint.position}..."); 
             reviveGoal = 8; // sin la variable 'reviveGoal' habia un error en el cual los players que morian no respawneaban
+            reviveTaps = 0;
+            isRevivedButtonPress = false;
             MakeActiveRagdoll();
         }
     }

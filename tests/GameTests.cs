@@ -143,6 +143,13 @@ public class GameTests
         Assert.Equal(2, shark.Lives);
         Assert.Equal(new[] { true, true, false }, GameObject.Find("Canvas/foto1").GetComponentsInChildren<Image>().Skip(1).Select(i => i.enabled));
         Assert.Contains(SpawnManager.Instance.spawnPoints, p => Vector3.Distance(p.position, shark.transform.position) < 0.01f);
+
+        shark.MakeRagdoll(); // water while knocked down: the respawned player jumps at the first press
+        Engine.Run(1.1f);
+        Water(shark);
+        Assert.True(shark.IsActiveRagdoll);
+        Tap("space");
+        Assert.True(shark.GetComponent<Rigidbody>().velocity.y > 15f);
     }
 
     [Fact]
@@ -171,8 +178,11 @@ public class GameTests
         Assert.Equal(0f, shark.GetComponent<Rigidbody>().velocity.magnitude);
         shark.LoseLife();
         Assert.Equal(2, shark.Lives);
+        shark.MakeRagdoll();
         shark.Respawn();
         Assert.Contains(SpawnManager.Instance.spawnPoints, p => Vector3.Distance(p.position, shark.transform.position) < 0.01f);
+        Tap("space");
+        Assert.True(shark.GetComponent<Rigidbody>().velocity.y > 15f);
         for (int i = 0; i < 3; i++) shark.SpawnArena();
         Engine.Run(0.02f);
         Assert.Contains(shark, Object.FindObjectsOfType<PlayerOffline>());
