@@ -149,6 +149,8 @@ public class Player : NetworkBehaviour
         _move.Disable();
         _jump.Disable();
         _dash.Disable();
+        _dash.performed -= Dash;
+        _jump.performed -= Jump;
     }
 
     void Start()
@@ -205,6 +207,10 @@ public class Player : NetworkBehaviour
     {
         TotalPlayers--;
         SpawnManager.Instance.UnregisterPlayer(this.transform);
+        if (landingMarkerInstance != null)
+        {
+            Destroy(landingMarkerInstance);
+        }
     }
 
     void FixedUpdate()

@@ -160,6 +160,8 @@ public class PlayerOffline : MonoBehaviour
        _move.Disable();
        _jump.Disable();
         _dash.Disable();
+        _dash.performed -= Dash;
+        _jump.performed -= Jump;
     }
     void Start()
     {
@@ -205,6 +207,10 @@ public class PlayerOffline : MonoBehaviour
     {
         TotalPlayers--;
         SpawnManager.Instance.UnregisterPlayer(this.transform);
+        if(landingMarkerInstance != null)
+        {
+            Destroy(landingMarkerInstance);
+        }
     }
     /// <summary>
     /// Handle ragdoll timing and control main rigidbody.
