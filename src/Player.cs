@@ -89,46 +89,46 @@ public class Player : NetworkBehaviour
         PSwater.Stop();
         _audio = GetComponent<AudioSource>();
         SpawnManager.Instance.RegisterPlayer(this.transform);
-        GameObject test;
+        GameObject portrait;
         if(this.gameObject.tag == "Shark")
         {
             Debug.Log("shark");
-            test = GameObject.Find("Canvas/foto1").gameObject;
+            portrait = GameObject.Find("Canvas/foto1").gameObject;
 
-            playerUI.portrait = test.GetComponent<Image>();
+            playerUI.portrait = portrait.GetComponent<Image>();
 
-            playerUI.lives[0] = test.transform.GetChild(0).GetComponent<Image>();
-            playerUI.lives[1] = test.transform.GetChild(1).GetComponent<Image>(); 
-            playerUI.lives[2] = test.transform.GetChild(2).GetComponent<Image>();
+            playerUI.lives[0] = portrait.transform.GetChild(0).GetComponent<Image>();
+            playerUI.lives[1] = portrait.transform.GetChild(1).GetComponent<Image>(); 
+            playerUI.lives[2] = portrait.transform.GetChild(2).GetComponent<Image>();
         }
         else if(this.gameObject.tag == "Axol")
         {
-            test = GameObject.Find("foto2").gameObject;
+            portrait = GameObject.Find("foto2").gameObject;
 
-            playerUI.portrait = test.GetComponent<Image>();
+            playerUI.portrait = portrait.GetComponent<Image>();
 
-            playerUI.lives[0] = test.transform.GetChild(0).GetComponent<Image>();
-            playerUI.lives[1] = test.transform.GetChild(1).GetComponent<Image>(); 
-            playerUI.lives[2] = test.transform.GetChild(2).GetComponent<Image>();
+            playerUI.lives[0] = portrait.transform.GetChild(0).GetComponent<Image>();
+            playerUI.lives[1] = portrait.transform.GetChild(1).GetComponent<Image>(); 
+            playerUI.lives[2] = portrait.transform.GetChild(2).GetComponent<Image>();
         }
         else if(this.gameObject.tag == "Shrimp")
         {
-            test = GameObject.Find("foto3").gameObject;
+            portrait = GameObject.Find("foto3").gameObject;
 
-            playerUI.portrait = test.GetComponent<Image>();
+            playerUI.portrait = portrait.GetComponent<Image>();
 
-            playerUI.lives[0] = test.transform.GetChild(0).GetComponent<Image>();
-            playerUI.lives[1] = test.transform.GetChild(1).GetComponent<Image>(); 
-            playerUI.lives[2] = test.transform.GetChild(2).GetComponent<Image>();
+            playerUI.lives[0] = portrait.transform.GetChild(0).GetComponent<Image>();
+            playerUI.lives[1] = portrait.transform.GetChild(1).GetComponent<Image>(); 
+            playerUI.lives[2] = portrait.transform.GetChild(2).GetComponent<Image>();
         }else if(this.gameObject.tag == "Goose")
         {
-            test = GameObject.Find("foto4").gameObject;
+            portrait = GameObject.Find("foto4").gameObject;
 
-            playerUI.portrait = test.GetComponent<Image>();
+            playerUI.portrait = portrait.GetComponent<Image>();
 
-            playerUI.lives[0] = test.transform.GetChild(0).GetComponent<Image>();
-            playerUI.lives[1] = test.transform.GetChild(1).GetComponent<Image>(); 
-            playerUI.lives[2] = test.transform.GetChild(2).GetComponent<Image>();
+            playerUI.lives[0] = portrait.transform.GetChild(0).GetComponent<Image>();
+            playerUI.lives[1] = portrait.transform.GetChild(1).GetComponent<Image>(); 
+            playerUI.lives[2] = portrait.transform.GetChild(2).GetComponent<Image>();
         }
     }
 
