@@ -230,20 +230,20 @@ public class Player : NetworkBehaviour
             rb.AddForce(Vector3.down * 10f);
         }
 
-        float rbMag = move.magnitude;
+        float moveMagnitude = move.magnitude;
         Vector3 velForward = transform.forward * Vector3.Dot(transform.forward, rb.velocity);
         float velMag = velForward.magnitude;
     
         if (isActiveRagdoll)
         {
-            if (rbMag != 0)
+            if (moveMagnitude != 0)
             {
-                Quaternion torque = Quaternion.LookRotation(new Vector3(move.x, 0, move.y * -1), transform.up);
-                mainJoint.targetRotation = Quaternion.RotateTowards(mainJoint.targetRotation, torque, Time.deltaTime * 300);
+                Quaternion targetRotation = Quaternion.LookRotation(new Vector3(move.x, 0, move.y * -1), transform.up);
+                mainJoint.targetRotation = Quaternion.RotateTowards(mainJoint.targetRotation, targetRotation, Time.deltaTime * 300);
 
                 if (velMag < maxspeed)
                 {
-                    rb.AddForce(transform.forward * rbMag * 30);
+                    rb.AddForce(transform.forward * moveMagnitude * 30);
                 }
             }
 

@@ -242,7 +242,7 @@ public class PlayerOffline : MonoBehaviour
         // Only speed along the facing direction counts toward the maxspeed cap of 5. Sideways
         // drift does not block new force.
         Vector3 rbForwardVelocity = transform.forward * Vector3.Dot(transform.forward, rb.velocity);
-        var scaleMagnitude =rbForwardVelocity.magnitude;
+        var velMag =rbForwardVelocity.magnitude;
         
 
         if(isActiveRagdoll)
@@ -257,7 +257,7 @@ public class PlayerOffline : MonoBehaviour
                 // fixed step.
                 mainJoint.targetRotation = Quaternion.RotateTowards(mainJoint.targetRotation, targetRotation, Time.deltaTime * 300f);
             
-                if(scaleMagnitude < maxspeed)
+                if(velMag < maxspeed)
                 {
                     // aplicar movimiento al player
                     rb.AddForce(transform.forward * moveMagnitude * 30f);
@@ -290,7 +290,7 @@ public class PlayerOffline : MonoBehaviour
             }
         }
         // At the cap, forward speed 5 feeds 2 to the animator.
-        anim.SetFloat("speed", scaleMagnitude * 0.4f);
+        anim.SetFloat("speed", velMag * 0.4f);
 
         // Runs even while ragdolled so joints keep following or releasing the animation.
         for (int i = 0; i < syncphysicsObjects.Length; i++)
