@@ -83,7 +83,7 @@ public class GameTests
         var network = Find<NetworkManager>();
         Assert.Equal(host, network.ServerManager.Started);
         Assert.True(network.ClientManager.Started);
-        Engine.Run(0.02f);
+        Engine.Run(Time.fixedDeltaTime);
         Assert.Empty(Object.FindObjectsOfType<NetworkStarting>());
     }
 
@@ -184,10 +184,10 @@ public class GameTests
         Tap("space");
         Assert.True(shark.GetComponent<Rigidbody>().velocity.y > 15f);
         for (int i = 0; i < 3; i++) shark.SpawnArena();
-        Engine.Run(0.02f);
+        Engine.Run(Time.fixedDeltaTime);
         Assert.Contains(shark, Object.FindObjectsOfType<PlayerOffline>());
         shark.SpawnArena();
-        Engine.Run(0.02f);
+        Engine.Run(Time.fixedDeltaTime);
         Assert.DoesNotContain(shark, Object.FindObjectsOfType<PlayerOffline>());
     }
 
@@ -217,7 +217,7 @@ public class GameTests
     {
         MenuPrincipal._isHost = true;
         SceneManager.LoadScene("Arena");
-        Engine.Run(0.02f);
+        Engine.Run(Time.fixedDeltaTime);
         var camera = Find<CinemachineVirtualCamera>();
         Vector3 offset = camera.GetCinemachineComponent<CinemachineTransposer>().m_FollowOffset;
         Assert.Equal((0f, 10f, -20f), (offset.x, offset.y, offset.z));
@@ -229,7 +229,7 @@ public class GameTests
         try
         {
             new GameObject("Bare camera").AddComponent<CameraManager>();
-            Engine.Run(0.02f);
+            Engine.Run(Time.fixedDeltaTime);
         }
         finally { Console.SetOut(console); }
         Assert.Contains("Virtual Camera or Target Group is not assigned!", log.ToString());
@@ -242,8 +242,8 @@ public class GameTests
         SceneManager.LoadScene("Arena");
         var bote = Find<BoteJabon>();
         int frames = 0;
-        for (; frames < 300 && !bote.Bote.GetBool("Timer"); frames++) Engine.Run(0.02f); // the flag is up for one frame
-        Assert.InRange(frames * 0.02f, 5f, 5.05f);
+        for (; frames < 300 && !bote.Bote.GetBool("Timer"); frames++) Engine.Run(Time.fixedDeltaTime); // the flag is up for one frame
+        Assert.InRange(frames * Time.fixedDeltaTime, 5f, 5.05f);
         Assert.False(bote.Burbujas.isPlaying);
         Engine.Run(1f);
         Assert.True(bote.Burbujas.isPlaying);
